@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class WheelAlignment : MonoBehaviour
+{
+	public WheelCollider CorrespondingCollider;
+	private float RotationValue;
+	private int wheelRotation;
+
+	public virtual void FixedUpdate()
+	{
+		transform.rotation = CorrespondingCollider.transform.rotation * Quaternion.Euler(RotationValue, CorrespondingCollider.steerAngle, wheelRotation);
+		RotationValue += (CorrespondingCollider.rpm * 6) * Time.deltaTime;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class animHandler : MonoBehaviour
+{
+	public loadVehicle loadHandler;
+	
+	public virtual void finishedAnim()
+	{
+		loadHandler.finishLoading();
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class hitSomething : MonoBehaviour
+{
+	public controlScript guiController;
+	
+	public virtual void OnCollisionEnter(Collision collision)
+	{
+		if (collision.gameObject.tag == "noHit") return;
+		guiController.fireFailed();
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class trailerWheelAlignment : MonoBehaviour
+{
+	public WheelCollider CorrespondingCollider;
+	private float RotationValue;
+
+	public virtual void FixedUpdate()
+	{
+		transform.rotation = CorrespondingCollider.transform.rotation * Quaternion.Euler(RotationValue, CorrespondingCollider.steerAngle, 0);
+		RotationValue += (CorrespondingCollider.rpm * 6) * Time.deltaTime;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

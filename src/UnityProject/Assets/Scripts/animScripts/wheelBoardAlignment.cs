@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class wheelBoardAlignment : MonoBehaviour
+{
+	public WheelCollider CorrespondingCollider;
+
+	public virtual void FixedUpdate()
+	{
+		transform.rotation = (CorrespondingCollider.transform.rotation * Quaternion.Euler(0, CorrespondingCollider.steerAngle, 0));
+	}
+
+	public virtual void Main()
+	{
+	}
+}
