@@ -90,6 +90,7 @@ public class loadVehicle : MonoBehaviour
 	{
 		controlHandler.isTractor1Loaded = true;
 		Destroy(tractor1Holder);
+		GameVars.isTrailerAttached = false;
 		tractorLoaded.SetActive(true);
 		tractorMain.GetComponent<DriveScript>().enabled = true;
 		hitTrailer = ((hitSomething)trailerMain.AddComponent<hitSomething>());

@@ -1,0 +1,22 @@
+// Small replacements for the outside assets that the scripts use: Unity's Standard Assets
+// (ThirdPersonController, ThirdPersonCamera, switched on and off) and the Ultimate Joystick asset.
+// Boo.Lang and UnityScript.Lang, Unity's old script runtimes, are imported and nothing is used from them.
+using UnityEngine;
+
+public class ThirdPersonController : MonoBehaviour { }
+
+public class ThirdPersonCamera : MonoBehaviour { }
+
+public class UltimateJoystickJAVA : MonoBehaviour
+{
+	public Vector2 stickPosition;
+
+	public void resetAllSettings()
+	{
+		stickPosition = new Vector2();
+	}
+}
+
+namespace Boo.Lang { class Runtime { } }
+
+namespace UnityScript.Lang { class Runtime { } }
