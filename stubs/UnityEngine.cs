@@ -110,6 +110,8 @@ namespace UnityEngine
 			Engine.Resume(coroutine);
 			return coroutine;
 		}
+
+		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(coroutine => coroutine.owner == this);
 	}
 
 	public class Coroutine
@@ -134,7 +136,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		internal const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-		private static List<Coroutine> coroutines = new List<Coroutine>();
+		internal static List<Coroutine> coroutines = new List<Coroutine>();
 
 		public static void Frame()
 		{
@@ -327,6 +329,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
+		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public float deltaTime;
 		public TouchPhase phase;

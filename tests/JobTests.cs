@@ -107,6 +107,11 @@ public class JobTests
 		Assert.NotEqual(0, Get<cabSteering>("Tractor1/steeringWheel").transform.localRotation.y);
 		Play("touch moved 150 50 -100 -100", "touch moved 50 150 -100 100");
 		Assert.Equal(1, wheel.normalizedTurn);
+		Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = new Vector2(50, 150) }, new Touch { fingerId = 1, phase = TouchPhase.Moved, position = new Vector2(500, 500), deltaPosition = new Vector2(0, 100) } };
+		Play("wait 0.02");
+		Input.touches = new[] { new Touch { fingerId = 1, phase = TouchPhase.Ended, position = new Vector2(500, 500) } };
+		Play("wait 0.02");
+		Assert.Equal(1, wheel.normalizedTurn);
 		Play("touch ended 50 150", "wait 1");
 		Assert.Equal(0, wheel.normalizedTurn);
 	}
@@ -205,6 +210,8 @@ public class JobTests
 	[Fact]
 	public void PauseStopsTimeOnceThePanelIsUpAndResumeStartsIt()
 	{
+		Play("click pause", "click resume", "wait 0.5");
+		Assert.Equal(1, Time.timeScale);
 		Play("click pause");
 		Assert.False(Get<Button>("pause").interactable);
 		Assert.Equal(1, Time.timeScale);

@@ -133,7 +133,10 @@ public class controlScript : MonoBehaviour
 	public virtual void pauseResumeBtn()
 	{
 		AudioListener.pause = false;
-		this.StartCoroutine(this.waitTime(0, false, false));
+		if (isPause && Time.timeScale == 1) {
+			this.StopAllCoroutines();
+			isPause = false;
+		} else this.StartCoroutine(this.waitTime(0, false, false));
 		hudHolder.GetComponent<Animation>().Play("pauseDownAnimation");
 		foreach (GameObject controlBtn in controlBtns) {
 			controlBtn.GetComponent<Button>().interactable = true;	

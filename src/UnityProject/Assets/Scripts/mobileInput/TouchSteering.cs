@@ -17,11 +17,11 @@ public class TouchSteering : MonoBehaviour
 		foreach (Touch t in Input.touches) {
 			if (t.phase == TouchPhase.Began && this.checkTouch(t.position)) {
 				grip = new TouchInfos(true, new RaycastHit(), t);
-			} else if (grip.isTouched && t.phase == TouchPhase.Moved) {
+			} else if (grip.isTouched && t.fingerId == grip.touchInfo.fingerId && t.phase == TouchPhase.Moved) {
 				Vector2 center = this.GetComponent<GUITexture>().pixelInset.center;
 				turn = Mathf.Clamp(turn - Vector2.SignedAngle(t.position - t.deltaPosition - center, t.position - center), -maxTurn, maxTurn);
 				grip.touchInfo = t;
-			} else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
+			} else if (t.fingerId == grip.touchInfo.fingerId && (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)) {
 				grip.isTouched = false;
 			}
 		}
