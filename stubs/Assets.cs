@@ -1,6 +1,5 @@
 // Small replacements for the outside assets that the scripts use: Unity's Standard Assets
 // (ThirdPersonController, ThirdPersonCamera, switched on and off) and the Ultimate Joystick asset.
-// Boo.Lang and UnityScript.Lang, Unity's old script runtimes, are imported and nothing is used from them.
 using UnityEngine;
 
 public class ThirdPersonController : MonoBehaviour { }
@@ -16,7 +15,3 @@ public class UltimateJoystickJAVA : MonoBehaviour
 		stickPosition = new Vector2();
 	}
 }
-
-namespace Boo.Lang { class Runtime { } }
-
-namespace UnityScript.Lang { class Runtime { } }

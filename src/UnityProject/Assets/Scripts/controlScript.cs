@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml;
 using UnityEngine;
-using Boo.Lang;
 using System.Collections;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang;
 
 [System.Serializable]
 public class attachTrailer : MonoBehaviour
