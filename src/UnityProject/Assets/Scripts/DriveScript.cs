@@ -26,8 +26,4 @@ public class DriveScript : MonoBehaviour
 			wheel.brakeTorque = brake;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

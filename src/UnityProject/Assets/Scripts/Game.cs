@@ -4,13 +4,9 @@ using UnityEngine;
 [System.Serializable]
 public class Game : MonoBehaviour
 {
-	[NonSerialized]
 	public static float joystickX;
-	[NonSerialized]
 	public static float joystickY;
-	[NonSerialized]
 	public static int parkingTriggerCount;
-	[NonSerialized]
 	public static string level_name;
 
 	public virtual void Start()
@@ -18,10 +14,6 @@ public class Game : MonoBehaviour
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

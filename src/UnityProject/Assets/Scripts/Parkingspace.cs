@@ -22,8 +22,4 @@ public class Parkingspace : MonoBehaviour
 	{
 		if (coll.tag == "ParkingTrigger") parkingTriggerCount--;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

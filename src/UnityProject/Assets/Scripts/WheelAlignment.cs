@@ -13,8 +13,4 @@ public class WheelAlignment : MonoBehaviour
 		transform.rotation = CorrespondingCollider.transform.rotation * Quaternion.Euler(RotationValue, CorrespondingCollider.steerAngle, wheelRotation);
 		RotationValue += (CorrespondingCollider.rpm * 6) * Time.deltaTime;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -28,8 +28,4 @@ public class cameraRotation : MonoBehaviour
 		transform.rotation = Quaternion.Euler(y, x, 0);
 		transform.position = target.position + transform.rotation * new Vector3(0, 0, -distance);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

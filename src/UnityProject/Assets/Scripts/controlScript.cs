@@ -273,8 +273,4 @@ public class controlScript : MonoBehaviour
 	public virtual void OnSubmitAchievement(bool result)
 	{
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

@@ -43,8 +43,4 @@ public class attachTrailer : MonoBehaviour
 			Destroy(this.GetComponent<AudioSource>());
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -16,8 +16,4 @@ public class cabSteering : MonoBehaviour
 	{
 		transform.localRotation = (origRotation * Quaternion.Euler(origRotation.x, wheelDegree.normalizedTurn * 360f, origRotation.z));
 	}
-
-	public virtual void Main()
-	{
-	}
 }

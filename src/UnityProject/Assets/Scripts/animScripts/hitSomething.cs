@@ -11,8 +11,4 @@ public class hitSomething : MonoBehaviour
 		if (collision.gameObject.tag == "noHit") return;
 		guiController.fireFailed();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

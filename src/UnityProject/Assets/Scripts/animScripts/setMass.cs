@@ -10,8 +10,4 @@ public class setMass : MonoBehaviour
 	{
 		this.GetComponent<Rigidbody>().centerOfMass = centerOfMass.localPosition;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -12,8 +12,4 @@ public class trailerWheelAlignment : MonoBehaviour
 		transform.rotation = CorrespondingCollider.transform.rotation * Quaternion.Euler(RotationValue, CorrespondingCollider.steerAngle, 0);
 		RotationValue += (CorrespondingCollider.rpm * 6) * Time.deltaTime;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

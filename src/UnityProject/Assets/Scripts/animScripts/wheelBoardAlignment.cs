@@ -10,8 +10,4 @@ public class wheelBoardAlignment : MonoBehaviour
 	{
 		transform.rotation = (CorrespondingCollider.transform.rotation * Quaternion.Euler(0, CorrespondingCollider.steerAngle, 0));
 	}
-
-	public virtual void Main()
-	{
-	}
 }

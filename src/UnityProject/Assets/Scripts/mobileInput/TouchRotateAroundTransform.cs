@@ -56,8 +56,4 @@ public class TouchRotateAroundTransform : MonoBehaviour
 	{
 		return gasPedal.HitTest(touchPosition) || brakePedal.HitTest(touchPosition) || transmissionControl.HitTest(touchPosition) || steeringWheel.checkTouch(touchPosition);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

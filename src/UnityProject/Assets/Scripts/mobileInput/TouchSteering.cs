@@ -33,8 +33,4 @@ public class TouchSteering : MonoBehaviour
 	{
 		return this.GetComponent<GUITexture>().HitTest(position);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

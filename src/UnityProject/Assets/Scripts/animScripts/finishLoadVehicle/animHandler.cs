@@ -10,8 +10,4 @@ public class animHandler : MonoBehaviour
 	{
 		loadHandler.finishLoading();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

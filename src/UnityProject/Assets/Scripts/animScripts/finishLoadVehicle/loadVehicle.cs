@@ -102,8 +102,4 @@ public class loadVehicle : MonoBehaviour
 		character.characterMesh.SetActive(true);
 		Destroy(this.gameObject);
 	}
-
-	public virtual void Main()
-	{
-	}
 }
