@@ -45,7 +45,7 @@ public class controlScript : MonoBehaviour
 		forwardControl = transmissionControl.sprite;
 		controlBtns = GameObject.FindGameObjectsWithTag("controlButton");
 		if (GameVars.isLoggedIn) {
-			var levelDataFile = (Resources.Load("levelData") as TextAsset);
+			var levelDataFile = Resources.Load("levelData") as TextAsset;
 			if (levelDataFile != null) {
 				var xmlReader = new XmlTextReader(new StringReader(levelDataFile.text));
 				xmlReader.XmlResolver = null;

@@ -14,6 +14,6 @@ public class cabSteering : MonoBehaviour
 
 	public virtual void Update()
 	{
-		transform.localRotation = (origRotation * Quaternion.Euler(origRotation.x, wheelDegree.normalizedTurn * 360f, origRotation.z));
+		transform.localRotation = origRotation * Quaternion.Euler(origRotation.x, wheelDegree.normalizedTurn * 360f, origRotation.z);
 	}
 }

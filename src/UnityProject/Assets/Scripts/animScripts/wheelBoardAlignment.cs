@@ -8,6 +8,6 @@ public class wheelBoardAlignment : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		transform.rotation = (CorrespondingCollider.transform.rotation * Quaternion.Euler(0, CorrespondingCollider.steerAngle, 0));
+		transform.rotation = CorrespondingCollider.transform.rotation * Quaternion.Euler(0, CorrespondingCollider.steerAngle, 0);
 	}
 }

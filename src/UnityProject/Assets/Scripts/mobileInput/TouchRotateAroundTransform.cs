@@ -26,14 +26,11 @@ public class TouchRotateAroundTransform : MonoBehaviour
 		foreach (Touch t in Input.touches) {
 			touchPosition = t.position;
 			if (t.phase == TouchPhase.Moved && !this.guiHit()) {
-				Vector2 rotateAngle;
-				rotateAngle = FixedTouchDelta(t);
-				Quaternion tempRotation;
-				tempRotation = myTransform.rotation;
-				Vector3 tempPosition;
-				tempPosition = myTransform.position;
+				Vector2 rotateAngle = FixedTouchDelta(t);
+				Quaternion tempRotation = myTransform.rotation;
+				Vector3 tempPosition = myTransform.position;
 				myTransform.RotateAround(pivotObject.position, Vector3.up, rotateAngle.x * sensitivity.x);
-				myTransform.RotateAround(pivotObject.position, myTransform.right, (-rotateAngle.y * sensitivity.y));
+				myTransform.RotateAround(pivotObject.position, myTransform.right, -rotateAngle.y * sensitivity.y);
 				if (myTransform.position.y < minY || myTransform.position.y > maxY) {
 					myTransform.position = tempPosition;
 					myTransform.rotation = tempRotation;
@@ -45,11 +42,10 @@ public class TouchRotateAroundTransform : MonoBehaviour
 
 	public virtual Vector2 FixedTouchDelta(Touch aTouch)
 	{
-		float reference_frametime;
-		reference_frametime = (Time.deltaTime / aTouch.deltaTime);
-		if (reference_frametime == 0 || System.Single.IsNaN(reference_frametime) || System.Single.IsInfinity(reference_frametime))
-			reference_frametime = 1;
-		return (aTouch.deltaPosition * reference_frametime);
+		float referenceFrameTime = Time.deltaTime / aTouch.deltaTime;
+		if (referenceFrameTime == 0 || float.IsNaN(referenceFrameTime) || float.IsInfinity(referenceFrameTime))
+			referenceFrameTime = 1;
+		return aTouch.deltaPosition * referenceFrameTime;
 	}
 
 	public virtual bool guiHit()

@@ -67,8 +67,7 @@ public class loadVehicle : MonoBehaviour
 				foreach (Transform wheelCollider in tractor1WheelColliders.transform) {
 					Destroy(wheelCollider.GetComponent<WheelCollider>());
 				}
-				int partIndex;
-				partIndex = 0;
+				int partIndex = 0;
 				while (partIndex < tractor1Parts.Length) {
 					Destroy(tractor1Parts[partIndex]);
 					partIndex++;
@@ -91,7 +90,7 @@ public class loadVehicle : MonoBehaviour
 		GameVars.isTrailerAttached = false;
 		tractorLoaded.SetActive(true);
 		tractorMain.GetComponent<DriveScript>().enabled = true;
-		hitTrailer = ((hitSomething)trailerMain.AddComponent<hitSomething>());
+		hitTrailer = trailerMain.AddComponent<hitSomething>();
 		hitTrailer.guiController = controlHandler;
 		loadCam.SetActive(false);
 		character.characterCam.SetActive(true);
