@@ -124,7 +124,7 @@ public class characterHandler : MonoBehaviour
         }
     }
 
-    public virtual void switchToChar(bool loadtractor1)
+    public virtual void switchToChar(bool loadTractor1)
     {
         if (!leavedVehicle)
         {
@@ -133,7 +133,7 @@ public class characterHandler : MonoBehaviour
             controlHandler.mirrors.gameObject.SetActive(false);
             controlHandler.mirrorsT.gameObject.SetActive(false);
 
-            if (!loadtractor1)
+            if (!loadTractor1)
             {
                 gameObject.GetComponent<ThirdPersonController>().enabled = true;
                 gameObject.GetComponent<ThirdPersonCamera>().enabled = true;
@@ -159,7 +159,7 @@ public class characterHandler : MonoBehaviour
                 tractor1Farmer.SetActive(false);
             }
 
-            if (!loadtractor1)
+            if (!loadTractor1)
             {
                 joystick.SetActive(true);
                 characterCam.SetActive(true);
