@@ -1,4 +1,4 @@
-// One test a job of shared/jobs.md: each builds level1 with the example's class and plays it as the example does.
+// Each test builds level1 with the example's class and plays one thing the game does, as the example does.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class Level1Tests
 {
 	private StringWriter printed = new StringWriter();
 	private Level1 level;
@@ -17,7 +17,7 @@ public class JobTests
 	private static readonly string[] loadTractor1 = enterTractor1.Append("send Tractor1/hitch OnTriggerEnter Tractor1Holder/milkTrailer").Concat(Four("send platform OnTriggerEnter Tractor1/WheelColliders/wheel{0}")).Concat(new[] { "wait 2", "send trailerBack finishedAnim" }).ToArray();
 	private static readonly string[] enterTractor = { "send Farmer OnTriggerEnter Tractor/playerTrigger", "click enter" };
 
-	public JobTests()
+	public Level1Tests()
 	{
 		Console.SetOut(printed);
 		GameVars.isTrailerAttached = false;
